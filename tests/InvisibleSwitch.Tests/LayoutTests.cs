@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using torneTec.Common.Automation.Enums;
 using torneTec.Common.VariableAccessLib;
+using torneTec.Visualization;
 using torneTec.Visualization.Automation.Internal;
 using torneTec.Visualization.Instruments;
 using torneTec.Visualization.Layouter;
@@ -131,6 +132,12 @@ namespace InvisibleSwitch.Tests
 			TestLayout unconnected = new TestLayout();
 			unconnected.AddSwitch(null);
 			Assert.Equal(unconnected.ColorProvider.ForegroundDisabledLeftUpUnSelected.ToArgb(), unconnected.PaintToBitmap().GetPixel(20, 20).ToArgb());
+
+			Rectangle repainted = Rectangle.Empty;
+			layout.CreateControl();
+			layout.Invalidated += (sender, e) => repainted = e.InvalidRect;
+			layout.ColorProvider = new ColorProvider();
+			Assert.Equal(instrument.InnerExtent, repainted);
 		}
 
 		[Fact]
