@@ -263,8 +263,7 @@ namespace torneTec.Visualization.Base
 
 		void IInstrumentCoreInternal.Delete()
 		{
-			if (m_Layout != null)
-				m_Layout.Delete(this);
+			m_Layout?.Delete(this);
 		}
 
 		void IInstrumentCoreInternal.Deselect()

@@ -156,10 +156,10 @@ namespace torneTec.Visualization.Layouter
 		// The instrument that takes a mouse release or double click: the capturing one, else the one hit outside its container area.
 		private ConnectableInstrument MouseTarget(Point point)
 		{
-			InstrRegionType region;
-			ConnectableInstrument hit = HitTest(point, out region);
 			if (m_Capture != null)
 				return m_Capture;
+			InstrRegionType region;
+			ConnectableInstrument hit = HitTest(point, out region);
 			return region == InstrRegionType.ContainerControlRect ? null : hit;
 		}
 		#endregion

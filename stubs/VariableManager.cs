@@ -86,14 +86,18 @@ namespace torneTec.Visualization
 		/// <summary>Converts source values into converted values, in place.</summary>
 		public void CalculateConvertedValues(double[] values)
 		{
-			for (int i = 0; IsLinear && i < values.Length; i++)
+			if (!IsLinear)
+				return;
+			for (int i = 0; i < values.Length; i++)
 				values[i] = values[i] * m_Variable.Factor + m_Variable.Offset;
 		}
 
 		/// <summary>Converts converted values into source values, in place.</summary>
 		public void CalculateSourceValues(double[] values)
 		{
-			for (int i = 0; IsLinear && i < values.Length; i++)
+			if (!IsLinear)
+				return;
+			for (int i = 0; i < values.Length; i++)
 				values[i] = (values[i] - m_Variable.Offset) / m_Variable.Factor;
 		}
 
