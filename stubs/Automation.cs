@@ -1,5 +1,7 @@
 // Stand-in for the host application: its automation helpers and the internal automation interfaces of the instrument core.
 using System;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 
 namespace torneTec.Common.Automation
@@ -22,11 +24,23 @@ namespace torneTec.Common.Automation
 			get { return m_Context != null && Thread.CurrentThread.ManagedThreadId != m_ThreadID; }
 		}
 
-		/// <summary>Runs <paramref name="callDelegate"/> on the creating thread and returns its result.</summary>
+		/// <summary>Runs <paramref name="callDelegate"/> on the creating thread and returns its result; what the call throws is rethrown unchanged here.</summary>
 		public object Call(Delegate callDelegate, params object[] args)
 		{
 			object result = null;
-			m_Context.Send(state => result = callDelegate.DynamicInvoke(args), null);
+			ExceptionDispatchInfo error = null;
+			m_Context.Send(state =>
+			{
+				try
+				{
+					result = callDelegate.DynamicInvoke(args);
+				}
+				catch (TargetInvocationException e)
+				{
+					error = ExceptionDispatchInfo.Capture(e.InnerException);
+				}
+			}, null);
+			error?.Throw();
 			return result;
 		}
 	}

@@ -85,10 +85,13 @@ namespace InvisibleSwitch.Tests
 			int changedOnThread = 0;
 			instrument.PropertyChanged += (sender, e) => changedOnThread = Thread.CurrentThread.ManagedThreadId;
 			double read = 0;
+			Exception afterDelete = null;
 			Thread client = new Thread(() =>
 			{
 				((IViInvisibleSwitchInstrument)instrument).Mode = InvisibleSwitchModeConstants.SWITCH_CLICK;
 				read = ((IViInvisibleSwitchInstrument)instrument).OnValueSource;
+				((IViInvisibleSwitchInstrument)instrument).Delete();
+				afterDelete = Record.Exception(() => ((IViInvisibleSwitchInstrument)instrument).Mode);
 			});
 			client.Start();
 			while (!client.Join(10))
@@ -97,6 +100,7 @@ namespace InvisibleSwitch.Tests
 			Assert.Equal(creatingThread, changedOnThread);
 			Assert.Equal(InvisibleSwitchModeConstants.SWITCH_CLICK, instrument.SwitchMode);
 			Assert.Equal(2, read);
+			Assert.Equal("Object is invalid.", Assert.IsType<COMException>(afterDelete).Message);
 			SynchronizationContext.SetSynchronizationContext(previous);
 		}
 	}
