@@ -986,12 +986,18 @@ namespace torneTec.Visualization.Instruments
 				{
 					if (m_EditMode)
 					{
-						e.Graphics.FillRectangle(new SolidBrush(ColorProvider.BackgroundSelected), InnerExtent);
+						using (SolidBrush brush = new SolidBrush(ColorProvider.BackgroundSelected))
+						{
+							e.Graphics.FillRectangle(brush, InnerExtent);
+						}
 					}
 				}
 				else
 				{
-					e.Graphics.FillRectangle(new SolidBrush(ColorProvider.Background), InnerExtent);
+					using (SolidBrush brush = new SolidBrush(ColorProvider.Background))
+					{
+						e.Graphics.FillRectangle(brush, InnerExtent);
+					}
 					DisabledRenderer.DrawDisabledCross(e.Graphics, InnerExtent, this.ColorProvider.ForegroundDisabledLeftUpUnSelected, this.ColorProvider.ForegroundDisabledRightDown);
 				}
 			}
