@@ -69,8 +69,8 @@ namespace torneTec.Visualization.Instruments
 	{
 		// Command IDs for key down and key up, routed through HandleCommandMessage and
 		// IsCommandIDSupported.
-		private const uint VIS_ID_KEYDOWN = 37750;
-		private const uint VIS_ID_KEYUP = 37751;
+		private const uint VIS_ID_KEYDOWN = InvisibleSwitchCommandIDs.ID_INVISIBLESWITCH_UNPRESSED_ENTER;
+		private const uint VIS_ID_KEYUP = InvisibleSwitchCommandIDs.ID_INVISIBLESWITCH_PRESSED_ENTER;
 
 		// Values from a layout read through InvisibleSwitchReader. They are held until a
 		// VariableManager exists to quantize and convert them.
@@ -798,7 +798,7 @@ namespace torneTec.Visualization.Instruments
             int kMod = (Control.ModifierKeys & Keys.Shift) != 0 ? 0x04 : 0;
             kMod |= (Control.ModifierKeys & Keys.Control) != 0 ? 0x08 : 0;
             kMod |= (Control.ModifierKeys & Keys.Alt) != 0 ? 0x10 : 0;
-            const int KS_Return = 0x0D;
+            const int KS_Return = (int)Keys.Return;
             const int WM_KEYDOWN = 0x0100;
             const int WM_KEYUP = 0x0101;
 
