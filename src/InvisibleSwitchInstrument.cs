@@ -437,11 +437,7 @@ namespace torneTec.Visualization.Instruments
         // from the same one-element array.
         private double ConvertValue (ValueConversionMode ConversionMode, double InputValue)
         {
-            double [] values;
-
-            double[] input = new double[1];
-            input[0] = InputValue;
-            values = input;
+            double[] values = new double[] { InputValue };
 
             if (ConversionMode == ValueConversionMode.FromConvertedValueToSourceValue)
                 m_VariableManager.CalculateSourceValues(values);
@@ -911,50 +907,42 @@ namespace torneTec.Visualization.Instruments
 			const int selLen = 15;
 			const int selWidth = 1;
 
-			Rectangle rect;
-			rect = new Rectangle(
+			Rectangle rect = new Rectangle(
 				Position.X - selDist,
 				this.Position.Y - selDist,
 				selLen,
 				selWidth);
-			Rectangle rect2;
-			rect2 = new Rectangle(
+			Rectangle rect2 = new Rectangle(
 				Position.X - selDist,
 				this.Position.Y - selDist,
 				selWidth,
 				selLen);
-			Rectangle rect3;
-			rect3 = new Rectangle(
+			Rectangle rect3 = new Rectangle(
 				Position.Right + selDist - selLen,
 				this.Position.Y - selDist,
 				selLen,
 				selWidth);
-			Rectangle rect4;
-			rect4 = new Rectangle(
+			Rectangle rect4 = new Rectangle(
 				Position.Right + selDist - selWidth,
 				this.Position.Y - selDist,
 				selWidth,
 				selLen);
-			Rectangle rect5;
-			rect5 = new Rectangle(
+			Rectangle rect5 = new Rectangle(
 				Position.X - selDist,
 				this.Position.Bottom + selDist - 1,
 				selLen,
 				selWidth);
-			Rectangle rect6;
-			rect6 = new Rectangle(
+			Rectangle rect6 = new Rectangle(
 				Position.X - selDist,
 				this.Position.Bottom + selDist - 1 - selLen,
 				selWidth,
 				selLen);
-			Rectangle rect7;
-			rect7 = new Rectangle(
+			Rectangle rect7 = new Rectangle(
 				Position.Right + selDist - selLen,
 				this.Position.Bottom + selDist - 1,
 				selLen,
 				selWidth);
-			Rectangle rect8;
-			rect8 = new Rectangle(
+			Rectangle rect8 = new Rectangle(
 				Position.Right + selDist - selWidth,
 				this.Position.Bottom + selDist - 1 - selLen,
 				selWidth,
@@ -1175,8 +1163,7 @@ namespace torneTec.Visualization.Instruments
                 do
                 {
                     oldHandler = m_MouseClickedDelegate;
-                    newHandler = oldHandler;
-                    newHandler = (IInvisibleSwitchInstrumentEvents_MouseClicked_EventHandler)Delegate.Combine(newHandler, value);
+                    newHandler = (IInvisibleSwitchInstrumentEvents_MouseClicked_EventHandler)Delegate.Combine(oldHandler, value);
                 } while (Interlocked.CompareExchange<IInvisibleSwitchInstrumentEvents_MouseClicked_EventHandler>(ref m_MouseClickedDelegate, newHandler, oldHandler) != oldHandler);
             }
             remove
@@ -1187,8 +1174,7 @@ namespace torneTec.Visualization.Instruments
                 do
                 {
                     oldHandler = m_MouseClickedDelegate;
-                    newHandler = oldHandler;
-                    newHandler = (IInvisibleSwitchInstrumentEvents_MouseClicked_EventHandler)Delegate.Remove(newHandler, value);
+                    newHandler = (IInvisibleSwitchInstrumentEvents_MouseClicked_EventHandler)Delegate.Remove(oldHandler, value);
                 } while (Interlocked.CompareExchange<IInvisibleSwitchInstrumentEvents_MouseClicked_EventHandler>(ref m_MouseClickedDelegate, newHandler, oldHandler) != oldHandler);
             }
         }
@@ -1235,8 +1221,7 @@ namespace torneTec.Visualization.Instruments
                 do
                 {
                     oldHandler = m_MouseDoubleClickedDelegate;
-                    newHandler = oldHandler;
-                    newHandler = (IInvisibleSwitchInstrumentEvents_MouseDoubleClicked_EventHandler)Delegate.Combine(newHandler, value);
+                    newHandler = (IInvisibleSwitchInstrumentEvents_MouseDoubleClicked_EventHandler)Delegate.Combine(oldHandler, value);
                 } while (Interlocked.CompareExchange<IInvisibleSwitchInstrumentEvents_MouseDoubleClicked_EventHandler>(ref m_MouseDoubleClickedDelegate, newHandler, oldHandler) != oldHandler);
             }
             remove
@@ -1247,8 +1232,7 @@ namespace torneTec.Visualization.Instruments
                 do
                 {
                     oldHandler = m_MouseDoubleClickedDelegate;
-                    newHandler = oldHandler;
-                    newHandler = (IInvisibleSwitchInstrumentEvents_MouseDoubleClicked_EventHandler)Delegate.Remove(newHandler, value);
+                    newHandler = (IInvisibleSwitchInstrumentEvents_MouseDoubleClicked_EventHandler)Delegate.Remove(oldHandler, value);
                 } while (Interlocked.CompareExchange<IInvisibleSwitchInstrumentEvents_MouseDoubleClicked_EventHandler>(ref m_MouseDoubleClickedDelegate, newHandler, oldHandler) != oldHandler);
             }
         }
