@@ -78,7 +78,7 @@ namespace torneTec.Visualization.Instruments
 		private double m_OffValueSourceFromControlDesk;
 		private bool m_ControldeskLayoutLoaded;
 
-		private InvisibleSwitchModeConstants m_SwitchMode = new InvisibleSwitchModeConstants();
+		private InvisibleSwitchModeConstants m_SwitchMode = InvisibleSwitchModeConstants.CONSTANT;
 		/// <summary>
 		/// Sets or returns the operating mode of the invisible switch.
 		/// </summary>
