@@ -994,10 +994,10 @@ namespace torneTec.Visualization.Instruments
 		// Invalidates the new rectangle so the content is repainted at the new size.
 		protected override Rectangle SetExtent(Rectangle extentRect)
 		{
-			Rectangle hasChanged = base.SetExtent(extentRect);
+			Rectangle oldExtent = base.SetExtent(extentRect);
 
 			this.Invalidate(extentRect);
-			return hasChanged;
+			return oldExtent;
 		}
 
 		/// <summary>
