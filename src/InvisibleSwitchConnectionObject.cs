@@ -108,7 +108,6 @@ namespace torneTec.Visualization.Instruments
                             break;//leave foreach
                         }
                     }
-                    ;
                 }
             }
             // An empty collection also returns true, since no variable can fail a check.
