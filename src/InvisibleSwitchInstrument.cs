@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
@@ -399,7 +398,7 @@ namespace torneTec.Visualization.Instruments
 			// Goes through the VariableManager setter rather than the field. When
 			// m_ControldeskLayoutLoaded is set, that setter re-applies the values taken from the
 			// reader, so they are quantized and converted with a real manager.
-			VariableManager = (VariableManager)((List<VariableManagerBase>)ConnectionObjectInternal.GetAllVariableManagersInternal())[0];
+			VariableManager = (VariableManager)ConnectionObjectInternal.GetAllVariableManagersInternal()[0];
 
 			VariableManager.VariableChanged += new EventHandler(VariableManager_VariableChanged);
 
@@ -757,7 +756,7 @@ namespace torneTec.Visualization.Instruments
 						// OffValueSource, the on value is written. Any other value, including one
 						// that is neither on nor off, writes the off value. For example, with on
 						// 1, off 0 and current 0.5, the next click writes 0.
-						if (((IValueAccessAsDouble)VariableManager).SourceValue == OffValueSource)
+						if (VariableManager.SourceValue == OffValueSource)
 						{
 							WriteValue(OnValueSource);
 						}
@@ -865,7 +864,7 @@ namespace torneTec.Visualization.Instruments
             {
                 if (VariableManager.Enabled)
                 {
-                    if (((IValueAccessAsDouble)VariableManager).SourceValue == OffValueSource)
+                    if (VariableManager.SourceValue == OffValueSource)
                     {
                         WriteValue(OnValueSource);
                     }
@@ -1653,7 +1652,7 @@ namespace torneTec.Visualization.Instruments
                 if (m_STAInvoker.InvokeRequired)
                 {
                     STAInvoker.STACallWrapper<System.Object> callDelegate = (STAInvoker.STACallWrapper<System.Object>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapper<System.Object>), this, "torneTec.Visualization.Automation.IViInvisibleSwitchInstrument.get_Parent");
-                    return (System.Object)m_STAInvoker.Call(callDelegate);
+                    return m_STAInvoker.Call(callDelegate);
                 }
                 else
                 {
@@ -1802,7 +1801,7 @@ namespace torneTec.Visualization.Instruments
                 if (m_STAInvoker.InvokeRequired)
                 {
                     STAInvoker.STACallWrapper<System.Object> callDelegate = (STAInvoker.STACallWrapper<System.Object>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapper<System.Object>), this, "torneTec.Visualization.Automation.IViInvisibleSwitchInstrument.get_MainVariable");
-                    return (System.Object)m_STAInvoker.Call(callDelegate);
+                    return m_STAInvoker.Call(callDelegate);
                 }
                 else
                 {
