@@ -906,55 +906,55 @@ namespace torneTec.Visualization.Instruments
 			const int selLen = 15;
 			const int selWidth = 1;
 
-			Rectangle rect = new Rectangle(
+			Rectangle topLeftHorizontal = new Rectangle(
 				Position.X - selDist,
 				this.Position.Y - selDist,
 				selLen,
 				selWidth);
-			Rectangle rect2 = new Rectangle(
+			Rectangle topLeftVertical = new Rectangle(
 				Position.X - selDist,
 				this.Position.Y - selDist,
 				selWidth,
 				selLen);
-			Rectangle rect3 = new Rectangle(
+			Rectangle topRightHorizontal = new Rectangle(
 				Position.Right + selDist - selLen,
 				this.Position.Y - selDist,
 				selLen,
 				selWidth);
-			Rectangle rect4 = new Rectangle(
+			Rectangle topRightVertical = new Rectangle(
 				Position.Right + selDist - selWidth,
 				this.Position.Y - selDist,
 				selWidth,
 				selLen);
-			Rectangle rect5 = new Rectangle(
+			Rectangle bottomLeftHorizontal = new Rectangle(
 				Position.X - selDist,
 				this.Position.Bottom + selDist - 1,
 				selLen,
 				selWidth);
-			Rectangle rect6 = new Rectangle(
+			Rectangle bottomLeftVertical = new Rectangle(
 				Position.X - selDist,
 				this.Position.Bottom + selDist - 1 - selLen,
 				selWidth,
 				selLen);
-			Rectangle rect7 = new Rectangle(
+			Rectangle bottomRightHorizontal = new Rectangle(
 				Position.Right + selDist - selLen,
 				this.Position.Bottom + selDist - 1,
 				selLen,
 				selWidth);
-			Rectangle rect8 = new Rectangle(
+			Rectangle bottomRightVertical = new Rectangle(
 				Position.Right + selDist - selWidth,
 				this.Position.Bottom + selDist - 1 - selLen,
 				selWidth,
 				selLen);
 
-			Region region = new Region(rect);
-			region.Union(rect2);
-			region.Union(rect3);
-			region.Union(rect4);
-			region.Union(rect5);
-			region.Union(rect6);
-			region.Union(rect7);
-			region.Union(rect8);
+			Region region = new Region(topLeftHorizontal);
+			region.Union(topLeftVertical);
+			region.Union(topRightHorizontal);
+			region.Union(topRightVertical);
+			region.Union(bottomLeftHorizontal);
+			region.Union(bottomLeftVertical);
+			region.Union(bottomRightHorizontal);
+			region.Union(bottomRightVertical);
 
 			return region;
 		}
